@@ -1,0 +1,116 @@
+using UnityEngine;
+using UnityEngine.UI;
+using uPLibrary.Networking.M2Mqtt;
+using uPLibrary.Networking.M2Mqtt.Messages;
+using System;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
+
+public class Mqtt_dash_Script : MonoBehaviour {
+	public static MqttClient client;
+
+	public static string mqtt_server_ip;
+	public static int mqtt_server_port;
+	public static string mqtt_user;
+	public static string mqtt_psw;
+	public static int mqtt_connect_f;
+
+	public static string publish_data;
+	public static int publish_f;
+	public static string publish_topic;
+
+	public static string subscribe_topic;
+	public static int subscribe_f;
+
+	public static int screen=1;
+
+	GameObject home;
+	GameObject normal;
+	GameObject command;
+	int connect_status;
+
+	// Use this for initialization
+	void Start () {
+		connect_status = 0;
+		home = GameObject.FindGameObjectWithTag ("home");
+		normal = GameObject.FindGameObjectWithTag ("dash_normal");
+		command = GameObject.FindGameObjectWithTag ("dash_command");
+		mqtt_connect_f = 0;
+	}
+
+	// Update is called once per frame
+	void Update () {
+
+		if(mqtt_connect_f == 1){
+			client = new MqttClient(GameObject.FindGameObjectWithTag("mqtt_server_ip_txt").GetComponent<InputField>().text, 
+				int.Parse(GameObject.FindGameObjectWithTag("mqtt_server_port_txt").GetComponent<InputField>().text), 
+				false, null);
+			client.MqttMsgPublishReceived += client_MqttMsgPublishReceived;
+			client.MqttMsgDisconnected += client_MqttMsgDisconnected;
+
+			string clientId = Guid.NewGuid().ToString();
+
+			if (GameObject.FindGameObjectWithTag("mqtt_user_txt").GetComponent<InputField>().text.Length > 2) {
+				client.Connect (clientId, 
+					GameObject.FindGameObjectWithTag("mqtt_user_txt").GetComponent<InputField>().text, GameObject.FindGameObjectWithTag("mqtt_psw_txt").GetComponent<InputField>().text);
+			} else {
+				client.Connect (clientId);
+			}
+			client.Subscribe(new string[] { GameObject.FindGameObjectWithTag("in_topic_normal").GetComponent<InputField>().text }, 
+				new byte[] { MqttMsgBase.QOS_LEVEL_EXACTLY_ONCE });
+			mqtt_connect_f = 0;
+
+			home.transform.position = new Vector3(1800,home.transform.position.y,home.transform.position.z);
+			normal.transform.position = new Vector3(0,normal.transform.position.y,normal.transform.position.z);
+			command.transform.position = new Vector3(1800,command.transform.position.y,command.transform.position.z);
+
+			connect_status = 1;
+		}
+
+		if(publish_f == 1){
+			publish_f=0;
+			client.Publish(publish_topic, 
+				System.Text.Encoding.UTF8.GetBytes(publish_data), 
+				MqttMsgBase.QOS_LEVEL_EXACTLY_ONCE, 
+				true);
+		}
+
+		if(subscribe_f == 1){
+			subscribe_f=0;
+			client.Subscribe(new string[] { subscribe_topic }, 
+				new byte[] { MqttMsgBase.QOS_LEVEL_EXACTLY_ONCE });
+		}
+
+
+
+		if(client != null && client.IsConnected == false){
+			if(connect_status == 1){
+				string clientId = Guid.NewGuid().ToString();
+
+				if (GameObject.FindGameObjectWithTag("mqtt_user_txt").GetComponent<InputField>().text.Length > 2) {
+					client.Connect (clientId, 
+						GameObject.FindGameObjectWithTag("mqtt_user_txt").GetComponent<InputField>().text, GameObject.FindGameObjectWithTag("mqtt_psw_txt").GetComponent<InputField>().text);
+				} else {
+					client.Connect (clientId);
+				}
+				client.Subscribe(new string[] { GameObject.FindGameObjectWithTag("in_topic_normal").GetComponent<InputField>().text }, 
+					new byte[] { MqttMsgBase.QOS_LEVEL_EXACTLY_ONCE });
+			}
+		}
+
+	}
+
+
+	void client_MqttMsgPublishReceived(object sender, MqttMsgPublishEventArgs e) {
+		Debug.Log("Received: " + System.Text.Encoding.UTF8.GetString(e.Message));
+
+		GameObject.FindGameObjectWithTag("subscribe_normal").GetComponent<InputField>().text=GameObject.FindGameObjectWithTag("subscribe_normal").GetComponent<InputField>().text+System.Text.Encoding.UTF8.GetString(e.Message);
+		GameObject.FindGameObjectWithTag("subscribe_command").GetComponent<InputField>().text=GameObject.FindGameObjectWithTag("subscribe_command").GetComponent<InputField>().text+System.Text.Encoding.UTF8.GetString(e.Message);
+	}
+
+
+	void client_MqttMsgDisconnected(object sender, EventArgs e) {
+		Debug.Log ("Disconnected : ");
+	}
+
+}

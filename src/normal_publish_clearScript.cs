@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+	public class normal_publish_clearScript : MonoBehaviour {
+
+		private Button keybtn;
+		// Use this for initialization
+		void Start (){
+		keybtn = GetComponent<Button>();
+			
+		keybtn.onClick.AddListener (() => {
+		GameObject.FindGameObjectWithTag("normal_publish_command").GetComponent<InputField>().text=string.Empty;
+		});
+		}
+		
+		// Update is called once per frame
+		void Update (){
+
+		}
+		
+	}
