@@ -36,6 +36,20 @@ public class Mqtt_dash_Script : MonoBehaviour {
 		normal = GameObject.FindGameObjectWithTag ("dash_normal");
 		command = GameObject.FindGameObjectWithTag ("dash_command");
 		mqtt_connect_f = 0;
+
+		load_text ("in_topic_normal", "in_topic");
+		load_text ("in_topic_command", "in_topic");
+		load_text ("out_topic_normal", "out_topic");
+		load_text ("out_topic_command", "out_topic");
+		for (int i = 1; i <= 13; i++) {
+			load_text ("publish_command" + i, "command_" + i);
+		}
+	}
+
+	// a saved value, where there is one
+	void load_text (string tag, string key) {
+		InputField field = GameObject.FindGameObjectWithTag(tag).GetComponent<InputField>();
+		field.text = PlayerPrefs.GetString(key, field.text);
 	}
 
 	// Update is called once per frame

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 
 public class mqttScript : MonoBehaviour {
 
+	public string broker_host = "test.mosquitto.org";
 
 	MqttClient client;
 	Text count_text;
@@ -32,7 +33,7 @@ public class mqttScript : MonoBehaviour {
 		});
 
 		// create client instance 
-		client = new MqttClient("test.mosquitto.org", 1883, false, null); 
+		client = new MqttClient(broker_host, 1883, false, null); 
 		client.MqttMsgPublishReceived += client_MqttMsgPublishReceived; 		
 
 		string clientId = Guid.NewGuid().ToString(); 
