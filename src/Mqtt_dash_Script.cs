@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using uPLibrary.Networking.M2Mqtt;
 using uPLibrary.Networking.M2Mqtt.Messages;
 using System;
+using System.Collections.Concurrent;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 
@@ -28,6 +29,7 @@ public class Mqtt_dash_Script : MonoBehaviour {
 	GameObject normal;
 	GameObject command;
 	int connect_status;
+	ConcurrentQueue<string> received_data = new ConcurrentQueue<string>();
 
 	// Use this for initialization
 	void Start () {
@@ -56,6 +58,10 @@ public class Mqtt_dash_Script : MonoBehaviour {
 	void Update () {
 
 		if(mqtt_connect_f == 1){
+			mqtt_connect_f = 0;
+			if(client != null && client.IsConnected){
+				client.Disconnect();
+			}
 			client = new MqttClient(GameObject.FindGameObjectWithTag("mqtt_server_ip_txt").GetComponent<InputField>().text, 
 				int.Parse(GameObject.FindGameObjectWithTag("mqtt_server_port_txt").GetComponent<InputField>().text), 
 				false, null);
@@ -72,7 +78,6 @@ public class Mqtt_dash_Script : MonoBehaviour {
 			}
 			client.Subscribe(new string[] { GameObject.FindGameObjectWithTag("in_topic_normal").GetComponent<InputField>().text }, 
 				new byte[] { MqttMsgBase.QOS_LEVEL_EXACTLY_ONCE });
-			mqtt_connect_f = 0;
 
 			home.transform.position = new Vector3(1800,home.transform.position.y,home.transform.position.z);
 			normal.transform.position = new Vector3(0,normal.transform.position.y,normal.transform.position.z);
@@ -83,7 +88,7 @@ public class Mqtt_dash_Script : MonoBehaviour {
 
 		if(publish_f == 1){
 			publish_f=0;
-			client.Publish(publish_topic, 
+			client?.Publish(publish_topic, 
 				System.Text.Encoding.UTF8.GetBytes(publish_data), 
 				MqttMsgBase.QOS_LEVEL_EXACTLY_ONCE, 
 				true);
@@ -91,24 +96,41 @@ public class Mqtt_dash_Script : MonoBehaviour {
 
 		if(subscribe_f == 1){
 			subscribe_f=0;
-			client.Subscribe(new string[] { subscribe_topic }, 
+			client?.Subscribe(new string[] { subscribe_topic }, 
 				new byte[] { MqttMsgBase.QOS_LEVEL_EXACTLY_ONCE });
 		}
 
-
+		// what arrived on the MQTT thread, shown on the main thread
+		string message;
+		while(received_data.TryDequeue(out message)){
+			GameObject.FindGameObjectWithTag("subscribe_normal").GetComponent<InputField>().text=GameObject.FindGameObjectWithTag("subscribe_normal").GetComponent<InputField>().text+message;
+			GameObject.FindGameObjectWithTag("subscribe_command").GetComponent<InputField>().text=GameObject.FindGameObjectWithTag("subscribe_command").GetComponent<InputField>().text+message;
+		}
 
 		if(client != null && client.IsConnected == false){
 			if(connect_status == 1){
-				string clientId = Guid.NewGuid().ToString();
+				// off the main thread, so the frames go on while the broker can't be reached; one try at a time
+				connect_status = 2;
+				MqttClient reconnect_client = client;
+				string user = GameObject.FindGameObjectWithTag("mqtt_user_txt").GetComponent<InputField>().text;
+				string psw = GameObject.FindGameObjectWithTag("mqtt_psw_txt").GetComponent<InputField>().text;
+				string topic = GameObject.FindGameObjectWithTag("in_topic_normal").GetComponent<InputField>().text;
+				System.Threading.ThreadPool.QueueUserWorkItem(state => {
+					try {
+						string clientId = Guid.NewGuid().ToString();
 
-				if (GameObject.FindGameObjectWithTag("mqtt_user_txt").GetComponent<InputField>().text.Length > 2) {
-					client.Connect (clientId, 
-						GameObject.FindGameObjectWithTag("mqtt_user_txt").GetComponent<InputField>().text, GameObject.FindGameObjectWithTag("mqtt_psw_txt").GetComponent<InputField>().text);
-				} else {
-					client.Connect (clientId);
-				}
-				client.Subscribe(new string[] { GameObject.FindGameObjectWithTag("in_topic_normal").GetComponent<InputField>().text }, 
-					new byte[] { MqttMsgBase.QOS_LEVEL_EXACTLY_ONCE });
+						if (user.Length > 2) {
+							reconnect_client.Connect (clientId, user, psw);
+						} else {
+							reconnect_client.Connect (clientId);
+						}
+						reconnect_client.Subscribe(new string[] { topic }, 
+							new byte[] { MqttMsgBase.QOS_LEVEL_EXACTLY_ONCE });
+					} catch (Exception ex) {
+						Debug.Log ("Reconnect failed : " + ex.Message);
+					}
+					connect_status = 1;
+				});
 			}
 		}
 
@@ -118,8 +140,7 @@ public class Mqtt_dash_Script : MonoBehaviour {
 	void client_MqttMsgPublishReceived(object sender, MqttMsgPublishEventArgs e) {
 		Debug.Log("Received: " + System.Text.Encoding.UTF8.GetString(e.Message));
 
-		GameObject.FindGameObjectWithTag("subscribe_normal").GetComponent<InputField>().text=GameObject.FindGameObjectWithTag("subscribe_normal").GetComponent<InputField>().text+System.Text.Encoding.UTF8.GetString(e.Message);
-		GameObject.FindGameObjectWithTag("subscribe_command").GetComponent<InputField>().text=GameObject.FindGameObjectWithTag("subscribe_command").GetComponent<InputField>().text+System.Text.Encoding.UTF8.GetString(e.Message);
+		received_data.Enqueue(System.Text.Encoding.UTF8.GetString(e.Message));
 	}
 
 

@@ -47,7 +47,10 @@ public class mqttScript : MonoBehaviour {
 	void client_MqttMsgPublishReceived(object sender, MqttMsgPublishEventArgs e)
 	{
 		Debug.Log ("Received: " + System.Text.Encoding.UTF8.GetString(e.Message));
-		textt = System.Text.Encoding.UTF8.GetString(e.Message);
+		// a reading is a whole number; anything else leaves the last one shown
+		long reading;
+		if (long.TryParse(System.Text.Encoding.UTF8.GetString(e.Message), out reading))
+			textt = System.Text.Encoding.UTF8.GetString(e.Message);
 	}
 
 	void Update ()

@@ -56,6 +56,11 @@ namespace uPLibrary.Networking.M2Mqtt
 				throw new MqttConnectingFailedException("the broker refused: " + result.ResultCode, null);
 		}
 
+		public void Disconnect()
+		{
+			client.DisconnectAsync().GetAwaiter().GetResult();
+		}
+
 		public void Subscribe(string[] topics, byte[] qosLevels)
 		{
 			MqttClientSubscribeOptionsBuilder options = new MqttClientSubscribeOptionsBuilder();

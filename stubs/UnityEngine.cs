@@ -73,8 +73,11 @@ namespace UnityEngine
 			return Host.scene.Find(g => g.name == name);
 		}
 
+		// as in the engine, from the main thread only
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
+			if (Environment.CurrentManagedThreadId != Host.main_thread)
+				throw new InvalidOperationException("FindGameObjectWithTag can only be called from the main thread");
 			return Host.scene.Find(g => g.tag == tag);
 		}
 	}
@@ -147,6 +150,7 @@ namespace UnityEngine
 	{
 		internal static List<GameObject> scene = new List<GameObject>();
 		internal static KeyCode key;
+		internal static int main_thread;
 		public static bool quit;
 		static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 
@@ -156,8 +160,10 @@ namespace UnityEngine
 			key = pressed;
 		}
 
+		// a new scene, on the thread that builds it and runs its frames
 		public static void Drop()
 		{
+			main_thread = Environment.CurrentManagedThreadId;
 			scene.Clear();
 			started.Clear();
 			quit = false;

@@ -36,8 +36,8 @@ sealed class Broker : IDisposable {
 		server.StartAsync().GetAwaiter().GetResult();
 	}
 
-	public void send (string topic, string payload) {
-		server.InjectApplicationMessage(new InjectedMqttApplicationMessage(new MqttApplicationMessageBuilder().WithTopic(topic).WithPayload(payload).Build())).GetAwaiter().GetResult();
+	public void send (string topic, string payload, bool retain = false) {
+		server.InjectApplicationMessage(new InjectedMqttApplicationMessage(new MqttApplicationMessageBuilder().WithTopic(topic).WithPayload(payload).WithRetainFlag(retain).Build())).GetAwaiter().GetResult();
 	}
 
 	// the last message published on the topic, as QoS, retain and payload

@@ -1,4 +1,7 @@
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -38,9 +41,18 @@ public class DashboardTests {
 		Scene.frames_until(() => !Mqtt_dash_Script.client.IsConnected);
 		Host.Frame();
 
+		// one that takes the connection and never answers: the frames go on meanwhile
+		TcpListener silent = new TcpListener(IPAddress.Loopback, 18833);
+		silent.Start();
+		Stopwatch watch = Stopwatch.StartNew();
+		Scene.frames_until(() => silent.Pending());
+		Host.Frame();
+		Assert.InRange(watch.ElapsedMilliseconds, 0, 5000);
+		silent.Stop();
+
 		using Broker again = new Broker(18833);
 		Scene.frames_until(() => Mqtt_dash_Script.client.IsConnected);
-		again.send("j3/in", "back");
+		again.send("j3/in", "back", true);
 		Scene.frames_until(() => Scene.text("subscribe_normal") == "back");
 	}
 
