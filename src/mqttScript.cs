@@ -10,7 +10,7 @@ public class mqttScript : MonoBehaviour {
 
 	MqttClient client;
 	Text count_text;
-	string textt;
+	string received_count;
 	Button clear_btn,start_btn,refresh_btn;
 
 	void Start ()
@@ -50,20 +50,18 @@ public class mqttScript : MonoBehaviour {
 		// a reading is a whole number; anything else leaves the last one shown
 		long reading;
 		if (long.TryParse(System.Text.Encoding.UTF8.GetString(e.Message), out reading))
-			textt = System.Text.Encoding.UTF8.GetString(e.Message);
+			received_count = System.Text.Encoding.UTF8.GetString(e.Message);
 	}
 
 	void Update ()
 	{
-		long x=Convert.ToInt64(textt);
-		double z;
-		double y2=((x%1000));
-		z=((x/1000));
+		long count=Convert.ToInt64(received_count);
+		double millilitres=count%1000;
+		double litres=count/1000;
 		
-		count_text.text=z.ToString()+"."+y2.ToString("000")+" L";
+		count_text.text=litres.ToString()+"."+millilitres.ToString("000")+" L";
 
-		double cost;
-		cost=(x/1000)*(0.05);
+		double cost=(count/1000)*0.05;
 		GameObject.FindGameObjectWithTag("cost").GetComponent<Text>().text="Rs : "+cost.ToString();
 	
 		if (Input.GetKeyDown (KeyCode.Escape)) {
