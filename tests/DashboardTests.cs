@@ -10,11 +10,11 @@ public class DashboardTests {
 	[Fact]
 	public void connect_and_receive () {
 		using Broker broker = new Broker(18831);
-		Scene.connect(18831, "j2/in");
+		Scene.connect(18831, "receive/in");
 		Assert.Equal(new float[] { 1800, 0, 1800 }, new float[] { Scene.x("home"), Scene.x("dash_normal"), Scene.x("dash_command") });
 
-		broker.send("j2/in", "12.5");
-		broker.send("j2/in", ";ok");
+		broker.send("receive/in", "12.5");
+		broker.send("receive/in", ";ok");
 		Scene.frames_until(() => Scene.text("subscribe_command") == "12.5;ok");
 		Assert.Equal("12.5;ok", Scene.text("subscribe_normal"));
 	}
@@ -22,21 +22,21 @@ public class DashboardTests {
 	[Fact]
 	public void user_and_password_only_from_three_characters () {
 		using Broker broker = new Broker(18832, "dash", "secret");
-		Scene.connect(18832, "j1/in", "dash", "wrong");
+		Scene.connect(18832, "login/in", "dash", "wrong");
 		Assert.Equal(0, Scene.x("home"));
 
-		Scene.connect(18832, "j1/in", "dash", "secret");
+		Scene.connect(18832, "login/in", "dash", "secret");
 		Assert.Equal(1800, Scene.x("home"));
 
 		// a user of two characters is not sent, so the broker lets it in whatever the password
-		Scene.connect(18832, "j1/in", "da", "wrong");
+		Scene.connect(18832, "login/in", "da", "wrong");
 		Assert.Equal(1800, Scene.x("home"));
 	}
 
 	[Fact]
 	public void reconnects_and_subscribes_again () {
 		Broker broker = new Broker(18833);
-		Scene.connect(18833, "j3/in");
+		Scene.connect(18833, "reconnect/in");
 		broker.Dispose();
 		Scene.frames_until(() => !Mqtt_dash_Script.client.IsConnected);
 		Host.Frame();
@@ -52,27 +52,27 @@ public class DashboardTests {
 
 		using Broker again = new Broker(18833);
 		Scene.frames_until(() => Mqtt_dash_Script.client.IsConnected);
-		again.send("j3/in", "back", true);
+		again.send("reconnect/in", "back", true);
 		Scene.frames_until(() => Scene.text("subscribe_normal") == "back");
 	}
 
 	[Fact]
 	public void publish_and_copy_out_topics () {
 		using Broker broker = new Broker(18834);
-		Scene.connect(18834, "j4/in");
-		Player.run_command("type out_topic_normal j4/out");
+		Scene.connect(18834, "publish/in");
+		Player.run_command("type out_topic_normal normal/out");
 		Player.run_command("type normal_publish_command on 1");
 		Player.run_command("click normal_publish_commandScript");
-		Assert.Equal("2 True on 1", broker.last("j4/out"));
+		Assert.Equal("2 True on 1", broker.last("normal/out"));
 
 		Player.run_command("click normal_publish_refreshScript");
-		Assert.Equal("j4/out", Scene.text("out_topic_command"));
-		Assert.Equal("j4/out", PlayerPrefs.GetString("out_topic", null));
+		Assert.Equal("normal/out", Scene.text("out_topic_command"));
+		Assert.Equal("normal/out", PlayerPrefs.GetString("out_topic", null));
 
-		Player.run_command("type out_topic_command j10/out");
+		Player.run_command("type out_topic_command command/out");
 		Player.run_command("click publish_command_refreshScript");
-		Assert.Equal("j10/out", Scene.text("out_topic_normal"));
-		Assert.Equal("j10/out", PlayerPrefs.GetString("out_topic", null));
+		Assert.Equal("command/out", Scene.text("out_topic_normal"));
+		Assert.Equal("command/out", PlayerPrefs.GetString("out_topic", null));
 	}
 
 	[Fact]
@@ -93,32 +93,32 @@ public class DashboardTests {
 	[Fact]
 	public void change_in_topic_from_either_dashboard () {
 		using Broker broker = new Broker(18835);
-		Scene.connect(18835, "j7/old");
+		Scene.connect(18835, "subscribe/old");
 
-		Player.run_command("type in_topic_normal j7/new");
+		Player.run_command("type in_topic_normal normal/in");
 		Player.run_command("click normal_subscribe_refreshScript");
-		Assert.Equal("j7/new", Scene.text("in_topic_command"));
-		Assert.Equal("j7/new", PlayerPrefs.GetString("in_topic", null));
-		broker.send("j7/new", "a");
+		Assert.Equal("normal/in", Scene.text("in_topic_command"));
+		Assert.Equal("normal/in", PlayerPrefs.GetString("in_topic", null));
+		broker.send("normal/in", "a");
 		Scene.frames_until(() => Scene.text("subscribe_normal") == "a");
 
-		Player.run_command("type in_topic_command j11/new");
+		Player.run_command("type in_topic_command command/in");
 		Player.run_command("click command_subscribe_refreshScript");
-		Assert.Equal("j11/new", Scene.text("in_topic_normal"));
-		Assert.Equal("j11/new", PlayerPrefs.GetString("in_topic", null));
-		broker.send("j11/new", "b");
+		Assert.Equal("command/in", Scene.text("in_topic_normal"));
+		Assert.Equal("command/in", PlayerPrefs.GetString("in_topic", null));
+		broker.send("command/in", "b");
 		Scene.frames_until(() => Scene.text("subscribe_command") == "ab");
 	}
 
 	[Fact]
 	public void thirteen_commands_publish_their_own_field () {
 		using Broker broker = new Broker(18836);
-		Scene.connect(18836, "j9/in");
-		Player.run_command("type out_topic_command j9/out");
+		Scene.connect(18836, "commands/in");
+		Player.run_command("type out_topic_command commands/out");
 		for (int n = 1; n <= 13; n++) {
 			Player.run_command("type publish_command" + n + " command " + n);
 			Player.run_command("click publish_command" + n + "_Script");
-			Assert.Equal("2 True command " + n, broker.last("j9/out"));
+			Assert.Equal("2 True command " + n, broker.last("commands/out"));
 			Assert.Equal("command " + n, PlayerPrefs.GetString("command_" + n, null));
 		}
 	}
@@ -155,15 +155,15 @@ public class DashboardTests {
 	[Fact]
 	public void saved_topics_and_commands_come_back () {
 		Player.build_scene();
-		Player.run_command("type out_topic_normal j17/out");
+		Player.run_command("type out_topic_normal saved/out");
 		Player.run_command("click normal_publish_refreshScript");
-		Player.run_command("type in_topic_normal j17/in");
+		Player.run_command("type in_topic_normal saved/in");
 		Player.run_command("click normal_subscribe_refreshScript");
-		Player.run_command("type publish_command13 j17 command");
+		Player.run_command("type publish_command13 saved command");
 		Player.run_command("click publish_command13_Script");
 
 		Player.build_scene();
-		Assert.Equal(new string[] { "j17/in", "j17/in", "j17/out", "j17/out", "j17 command" }, new string[] { Scene.text("in_topic_normal"),
+		Assert.Equal(new string[] { "saved/in", "saved/in", "saved/out", "saved/out", "saved command" }, new string[] { Scene.text("in_topic_normal"),
 			Scene.text("in_topic_command"), Scene.text("out_topic_normal"), Scene.text("out_topic_command"), Scene.text("publish_command13") });
 	}
 }
